@@ -94,4 +94,32 @@ namespace Welmeren
         FO_DELETE = 0x0003,
         FO_RENAME = 0x0004
     }
+
+    /// <summary>
+    /// fFlags values for SHFileOperation; the Win32 field is a WORD.
+    /// </summary>
+    [Flags]
+    public enum ShFileOperationFlags : ushort
+    {
+        FOF_SILENT = 0x0004,
+        FOF_NOCONFIRMATION = 0x0010,
+        FOF_ALLOWUNDO = 0x0040,
+        FOF_NOERRORUI = 0x0400
+    }
+
+    /// <summary>
+    /// The Win32 SHFILEOPSTRUCT, laid out with the same CharSet as SHFileOperation.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+    public struct SHFILEOPSTRUCT
+    {
+        public IntPtr hwnd;
+        public SHFileOperationType wFunc;
+        public string pFrom;
+        public string pTo;
+        public ShFileOperationFlags fFlags;
+        public bool fAnyOperationsAborted;
+        public IntPtr hNameMappings;
+        public string lpszProgressTitle;
+    }
 }
