@@ -387,7 +387,7 @@ namespace Welmeren
         public void TimeSample(double p_SystemTime, double p_ProcessorTime)
         {
             // A repeated system time is ignored, so the value in the denominator cannot be zero.
-            if(p_SystemTime != _LastSystemTime)
+            if(p_SystemTime != _SystemTime)
             {
                 _LastSystemTime = _SystemTime;
                 _LastProcessorTime = _ProcessorTime;
