@@ -37,8 +37,14 @@ namespace SmartCPUStress.Tests
             Until(() => (l_Form = FirstOpenForm()) != null && l_Form.IsHandleCreated);
             // Runs after the window's Load, since the message loop starts only once it shows.
             l_Form.Invoke(new Action(() => { }));
-            p_Check(l_Form);
-            l_Form.Invoke(new Action(l_Form.Close));
+            try
+            {
+                p_Check(l_Form);
+            }
+            finally
+            {
+                l_Form.Invoke(new Action(l_Form.Close));
+            }
             Assert.True(l_Thread.Join(10000), "Main did not return");
         }
 
