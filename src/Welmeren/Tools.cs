@@ -107,7 +107,7 @@ namespace Welmeren
             if(p_dwValue.Length >= 4)                
                 i_Value += (Convert.ToUInt32(p_dwValue[p_dwValue.GetLowerBound(0) + 3]) * 16777216);
 
-            return Convert.ToInt32(i_Value);
+            return unchecked((int)i_Value);
         }
 
 
@@ -185,12 +185,15 @@ namespace Welmeren
             try
             {
                 // The default value of .htm names a class whose open command holds the browser. If
-                // the value is empty, the .htm key's own command is used.
-                l_DefaultBrowserClass = (string)Registry.ClassesRoot.OpenSubKey(@".htm").GetValue("");
-                if(l_DefaultBrowserClass == "")
-                    l_BrowserCommand = (string)Registry.ClassesRoot.OpenSubKey(@".htm\shell\open\command").GetValue("");
+                // the value is empty or missing, the .htm key's own command is used.
+                using(RegistryKey l_Key = Registry.ClassesRoot.OpenSubKey(@".htm"))
+                    l_DefaultBrowserClass = (string)l_Key.GetValue("");
+                if(string.IsNullOrEmpty(l_DefaultBrowserClass))
+                    using(RegistryKey l_Key = Registry.ClassesRoot.OpenSubKey(@".htm\shell\open\command"))
+                        l_BrowserCommand = (string)l_Key.GetValue("");
                 else
-                    l_BrowserCommand = (string)Registry.ClassesRoot.OpenSubKey(l_DefaultBrowserClass + @"\shell\open\command").GetValue("");
+                    using(RegistryKey l_Key = Registry.ClassesRoot.OpenSubKey(l_DefaultBrowserClass + @"\shell\open\command"))
+                        l_BrowserCommand = (string)l_Key.GetValue("");
 
                 // Strips arguments: a quoted command keeps its quotes, for example "\"C:\b.exe\"
                 // %1" gives "\"C:\b.exe\"". An unquoted command without a space throws, and the

@@ -18,6 +18,7 @@ namespace SmartCPUStress.Tests
             Assert.Equal(new byte[] { 4, 3, 2, 1 }, l_Bytes);
             Assert.Equal(0x01020304, Tools.ConvertToUInt32(l_Bytes));
             Assert.Equal(513, Tools.ConvertToUInt32(new byte[] { 1, 2 }));
+            Assert.Equal(-2, Tools.ConvertToUInt32(new byte[] { 254, 255, 255, 255 }));
 
             Assert.Equal("RIFF", Tools.ConvertToString(Tools.ConvertToByteArray("RIFF")));
         }
