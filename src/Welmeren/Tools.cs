@@ -19,18 +19,18 @@ namespace Welmeren
         /// </summary>
         public static byte ConvertBitsToByte(string p_Bitarray)
         {
-            byte l_dwBinaryValue = 0;
+            byte l_BinaryValue = 0;
 
             // only if exactly 8 bits are passed
             if(p_Bitarray.Length == 8)
             {
                 for(int i_Index = 0; i_Index <= 7; i_Index++)
                 {
-                    l_dwBinaryValue +=
+                    l_BinaryValue +=
                         Convert.ToByte((p_Bitarray.Substring(7 - i_Index, 1) == "0" ? 0 : Convert.ToByte(Math.Pow(2, i_Index))));                
                 }
             
-                return l_dwBinaryValue;
+                return l_BinaryValue;
             }
 
             return 0;
@@ -45,7 +45,7 @@ namespace Welmeren
             // Output is always 8 characters, most significant bit first, for example 5 gives
             // "00000101".
             for(int i_bit_cnt = 7; i_bit_cnt >= 0; i_bit_cnt--)
-                l_sbit_rep += (((int)p_Value & (int) Math.Pow(2, i_bit_cnt)) != 0 ? "1" : "0");
+                l_sbit_rep += ((p_Value & (int) Math.Pow(2, i_bit_cnt)) != 0 ? "1" : "0");
 
             return l_sbit_rep;            
         }
